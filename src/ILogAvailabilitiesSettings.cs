@@ -1,0 +1,10 @@
+namespace ClassLib
+{
+	/// <summary>
+	/// Answers whether log availability is switched on for a provider.
+	/// </summary>
+	public interface ILogAvailabilitiesSettings
+	{
+		bool IsLogAvailabilityOn(string provider);
+	}
+}
