@@ -102,8 +102,18 @@ namespace ClassLib
 			}
 		}
 
+		/// <summary>
+		/// Starts the program that Command names (quoted if its path has spaces) with the rest
+		/// of Command as its arguments, and does not wait for it.
+		/// </summary>
 		public static void Shell( string Command )
 		{
+			string command = Command.Trim();
+			int programEnd = command.StartsWith("\"") ? command.IndexOf('"', 1) + 1 : command.IndexOf(' ');
+			if (programEnd <= 0)
+				programEnd = command.Length;
+			// Will raise an exception on error
+			System.Diagnostics.Process.Start(command.Substring(0, programEnd).Trim('"'), command.Substring(programEnd).Trim());
 		}
 	}
 }

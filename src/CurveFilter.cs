@@ -127,7 +127,7 @@ namespace ClassLib
 
                     // Drops the sample leaving the window before adding the one entering; the sum
                     // and count must stay in step with the window contents.
-                    if (prevPoint - 1 > 0 && curveData[prevPoint - 1].Y != NO_DATA)
+                    if (prevPoint - 1 >= 0 && curveData[prevPoint - 1].Y != NO_DATA)
 					{
 						sum = sum - curveData[prevPoint - 1].Y;
 						numPoints--;
@@ -219,7 +219,7 @@ namespace ClassLib
 					// find the current point and add it on
 					int currPoint = i + m_sampleSize / 2;
 
-                    if (prevPoint - 1 > 0 && curveData[prevPoint - 1] != NO_DATA)
+                    if (prevPoint - 1 >= 0 && curveData[prevPoint - 1] != NO_DATA)
 					{
 						sum = sum - curveData[prevPoint - 1];
 						numPoints--;

@@ -59,10 +59,10 @@ namespace ClassLib
             {
                 double aa = Math.Cos(lat2_) * Math.Sin(abs_lon_diff_);
                 double bb = Math.Cos(lat1_) * Math.Sin(lat2_) - Math.Sin(lat1_) * Math.Cos(lat2_) * Math.Cos(abs_lon_diff_);
-                cos_gama_ = (aa * aa) + (bb * bb);
-                // Asin cannot go past 90 degrees, so this branch only covers angles between 45 and
-                // 135 degrees, which is exactly what reaches it.
-                gama = Radius_Earth * Math.Asin(Math.Sqrt(cos_gama_));
+                double sin_gama_ = Math.Sqrt((aa * aa) + (bb * bb));
+                // Asin alone covers only 0 to 90 degrees; Atan2 with the cosine keeps the quadrant,
+                // so the angles between 45 and 135 degrees that reach this branch come out right.
+                gama = Radius_Earth * Math.Atan2(sin_gama_, cos_gama_);
             }
 
             return gama;
@@ -137,9 +137,7 @@ namespace ClassLib
             Lng = lng1 <= lng2 ? lng1 + Lng : lng1 - Lng;
 
             if (Lng > 180.0) Lng -= 360.0;
-            // This branch gives 360 - Lng rather than Lng + 360, so the two wrap branches are not
-            // mirror images.
-            if (Lng < -180.0) Lng = 360.0 - Lng;
+            if (Lng < -180.0) Lng += 360.0;
             Lat = RadianToDegree * Lat;
         }//function InterpolateLatLng
 

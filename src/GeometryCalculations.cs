@@ -291,7 +291,7 @@ namespace ClassLib
 			// check if lines are parallel or overlapping
 			if (a1*b2 == a2*b1)
 			{	// Lines have same slope
-				if (c1*b2 == c2*b1)
+				if (a1*L2P1x - b1*L2P1y + c1 == 0)
 				{	// Overlapping
 					// Only X ranges are compared, so collinear vertical segments are always
 					// treated as overlapping.
@@ -624,7 +624,7 @@ namespace ClassLib
 						}
 						else
 						{
-							x = Px + Math.Abs(distance * (ma + mb) / (ma_umd + mb_umd));
+							x = Px - Math.Abs(distance * (ma + mb) / (ma_umd + mb_umd));
 							y = ma * x + c - distance * ma_umd;
 						}
 					}
@@ -689,7 +689,7 @@ namespace ClassLib
 						}
 						else if (Ay >= Py && Py <= By)
 						{
-							x = Px - Math.Abs(distance * (ma + mb) / (ma_umd + mb_umd));                    
+							x = Px + Math.Abs(distance * (ma + mb) / (ma_umd + mb_umd));                    
 							y = ma * x + c + distance * ma_umd;
 						}
 						else if (Ay < Py && Py == By)
@@ -786,7 +786,7 @@ namespace ClassLib
 						else if (Ay == Py && Py < By)
 						{
 							// left to right, bottom to top to bottom
-							x = Px + Math.Abs(distance * (ma + mb) / (ma_umd + mb_umd));
+							x = Px - Math.Abs(distance * (ma + mb) / (ma_umd + mb_umd));
 							y = ma * x + c + distance * ma_umd;
 						}
 						else
@@ -1193,7 +1193,7 @@ namespace ClassLib
 				dist2 = Distance(p, pointArray[index]);
 				if (dist2 < dist)
 				{
-					closestPointOnLine = pointArray[index];
+					closestPointOnLine = new PointD(pointArray[index].X, pointArray[index].Y);
 					dist = dist2;
 					closestSegment = index;
 				}

@@ -310,9 +310,9 @@ namespace ClassLib
         /// <param name="aCurve">Curve to load the data from</param>
         public void LoadData(LASCurve aCurve)
         {
-            // Copies this curve's LAS data into aCurve. Display settings on aCurve are left as
-            // they were.
-            CopyLASData(aCurve);
+            // Copies aCurve's LAS data into this curve. Display settings here are left as they
+            // were.
+            aCurve.CopyLASData(this);
         }
 
         /// <summary>
@@ -500,10 +500,10 @@ namespace ClassLib
                             // Stops once the line has passed the bottom of the clip window, or the
                             // top of it on a reversed track. Samples beyond that edge cannot be
                             // seen.
-                            if (startDepth <= bottom && y2 > ClipRect.Bottom + pixelTrashold) {
+                            if (startDepth <= endDepth && y2 > ClipRect.Bottom + pixelTrashold) {
                                 break;
                             }
-                            else if (startDepth >= bottom && y2 < ClipRect.Top - pixelTrashold) {
+                            else if (startDepth >= endDepth && y2 < ClipRect.Top - pixelTrashold) {
                                 break;
                             }
                         }
@@ -786,6 +786,7 @@ namespace ClassLib
             aCurve.m_curveScaleRight = m_curveScaleRight;
             aCurve.m_displayModeLeft = m_displayModeLeft;
             aCurve.m_displayModeRight = m_displayModeRight;
+            aCurve.m_displayMode = m_displayMode;
             aCurve.m_fillMode = m_fillMode;
             aCurve.m_fillPattern = m_fillPattern;
             aCurve.m_foreColor = m_foreColor;
@@ -849,6 +850,7 @@ namespace ClassLib
 			aCurve.m_curveScaleRight = m_curveScaleRight;
 			aCurve.m_displayModeLeft = m_displayModeLeft;
 			aCurve.m_displayModeRight = m_displayModeRight;
+			aCurve.m_displayMode = m_displayMode;
 			aCurve.m_fillMode = m_fillMode;
 			aCurve.m_fillPattern = m_fillPattern;
 			aCurve.m_foreColor = m_foreColor;

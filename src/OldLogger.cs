@@ -341,8 +341,8 @@ namespace ClassLib
 		/// </summary>
 		public static void WriteLine(string aContext, string aAdditionalContent, bool aIndent, bool aLogError)
 		{
-			// Checks the switch first, so nothing is formatted when tracing is off.
-			if( mLoggerSwitch.TraceVerbose )
+			// Checks the switch and aLogError first, so nothing is formatted when the entry is off.
+			if( mLoggerSwitch.TraceVerbose && aLogError )
 			{
 				try
 				{

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Security.Cryptography;
 using System.Runtime.InteropServices;
-using ggx.Infrastructure.Shared;
+using callerel.Infrastructure.Shared;
 using ggx.DataTypes;
 
 namespace ClassLib

@@ -187,7 +187,7 @@ namespace ClassLib
 		private void WriteLine(string text, TimeSpan timeSpan)
 		{
 			// Tabs are stripped from the text because the output columns are separated by tabs.
-			if (enabled && streamWriter != null)
+			if (enabled && !suspendLog && streamWriter != null)
 				streamWriter.WriteLine(depth + "\t" + logName + "\t" + text.Replace("\t", "") + "\t" + timeSpan);
 		}
 	}

@@ -17,7 +17,7 @@ namespace ClassLib
             // A null font is replaced with a 10-point default so the fields are always filled.
             if (f == null)
             {
-                f = new Font("New Times Roman", 10f);
+                f = new Font("Times New Roman", 10f);
             }
             FontFamily = f.FontFamily.Name;
             GraphicsUnit = f.Unit;
