@@ -17,7 +17,12 @@ public class EventLoggerTests
     {
         var logger = new EventLogger("EventLoggerTests", "EventLoggerTests");
 
+        int before;
+        using (var eventLog = new EventLog("EventLoggerTests"))
+            before = eventLog.Entries.Count;
         logger.LogErrorEvent("Loading", new InvalidOperationException("outer", new ArgumentException("inner")));
+        using (var eventLog = new EventLog("EventLoggerTests"))
+            Assert.Equal(before + 1, eventLog.Entries.Count);
         var error = Last("EventLoggerTests");
         Assert.Equal(EventLogEntryType.Error, error.EntryType);
         Assert.Contains("Error in: Loading", error.Message);
