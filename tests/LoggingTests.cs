@@ -62,7 +62,6 @@ public class LoggingTests
     [Fact]
     public void TimeLog_IntervalTotalAndCumulativeLinesGoToLogStream()
     {
-        var output = new StringWriter();
         var stream = new MemoryStream();
         TimeLog.LogStream = new StreamWriter(stream) { AutoFlush = true };
         try
