@@ -15,8 +15,10 @@ namespace ClassLib
             // Without this guard the loops below would never end on infinity.
             if (double.IsNaN(angle) || double.IsInfinity(angle))
                 return angle;
-            // Subtracting one turn at a time takes many steps for very large angles; exactly 2π is
-            // kept as it is, not turned into 0.
+            // Whole turns are taken off by the remainder first, so the loops below run at most
+            // once even for very large angles; exactly 2π is kept as it is, not turned into 0.
+            if (Math.Abs(angle) > 2 * Math.PI)
+                angle %= 2 * Math.PI;
             while (angle < 0)
                 angle += 2 * Math.PI;
             while (angle > 2 * Math.PI)

@@ -167,8 +167,8 @@ namespace ClassLib
 			}
 			else
 			{
-				// The unsmoothed path returns a copy when overriding and the same list otherwise.
-				if (overrideInputData)
+				// The unsmoothed path returns the same list when overriding and a copy otherwise.
+				if (!overrideInputData)
 					return curveData.ToList();
 				else
 					return curveData;
@@ -181,9 +181,8 @@ namespace ClassLib
 		//
 		public override List<double> ApplyFilter(List<double> curveData, bool overrideInputData)
 		{
-			// Unlike the point overload there is no empty-list check; with sampleSize above 1 an
-			// empty list still yields one missing-value output.
-			if (m_sampleSize > 1)
+			// With a sample size of 1 or less, or an empty list, no smoothing is done.
+			if (m_sampleSize > 1 && curveData.Count > 0)
 			{
 
 				List<double> output = new List<double>();

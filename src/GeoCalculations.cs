@@ -255,9 +255,10 @@ namespace ClassLib
                     double AziStartToX = GetAzimuth(sPt, x1Pt);
                     double AziXtoEnd = GetAzimuth(mPt, x2Pt);
 
-                    // A plain average does not handle the ±180 jump: for example, 170 and -170
-                    // average to 0 and not 180.
+                    // Across the ±180 jump the plain average points the opposite way, so it is
+                    // turned round: for example, 170 and -170 give 180 and not 0.
                     Azi = (AziStartToX + AziXtoEnd) / 2.0;
+                    if (Math.Abs(AziStartToX - AziXtoEnd) > 180.0) Azi += 180.0;
                     if (Azi >= 360.0) Azi = Azi - 360.0;
                 }
             }

@@ -211,9 +211,9 @@ namespace ClassLib
 			if (bearingLineParm >= 0 && thisLineParm >= 0 && thisLineParm <= 1)
 			{
 				thisLine.GetPointFromParm(out ix, out iy, thisLineParm);
-				// A crossing always reports distance 0. FindClosestPointOnBearing therefore keeps
-				// the first segment hit, because a later one cannot beat 0 with a strict "<".
-				dist = 0;
+				// A crossing reports its distance from P, so FindClosestPointOnBearing keeps the
+				// nearest segment hit.
+				dist = Distance(Px, Py, ix, iy);
 				return true;
 			}
 			else
@@ -461,17 +461,19 @@ namespace ClassLib
 			}
 			else if(ma == -mb && ma != 0)
 			{
-				// horizontal lines
-				if (direction > 0)
+				// opposite slopes: the corner moves along the bisector, upright when A and B lie
+				// either side of P and horizontal otherwise, by distance / sin(half the corner)
+				double side = (direction > 0 ? distance : -distance) * Math.Sqrt(1 + ma * ma);
+				if ((Ax - Px) * (Bx - Px) < 0)
 				{
-					y = Py;
-					x = Px + distance;
+					x = Px;
+					y = Py - Math.Sign(Bx - Ax) * side;
 					return true;
 				}
 				else
 				{
 					y = Py;
-					x = Px - distance;
+					x = Px + Math.Sign(By - Ay) * side / Math.Abs(ma);
 					return true;
 				}
 			}

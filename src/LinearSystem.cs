@@ -93,8 +93,8 @@ namespace ClassLib
 					}
 				}
 				// On a singular pivot, a and b have already been partly changed before false is
-				// returned.
-				if (!success)
+				// returned. The last pivot is only known once elimination is done.
+				if (!success || a[n-1,n-1] == 0.0)
 					return false;
 				// Forward substitution with the unit-lower part (its diagonal of 1 is implied),
 				// then back substitution with U.
@@ -110,8 +110,6 @@ namespace ClassLib
 					temp = b[i];
 					for (j=i+1; j<n; j++)
 						temp -= a[i,j] * b[j];
-					// The last pivot a[n-1,n-1] is never checked during elimination, so a zero
-					// there yields Infinity or NaN instead of false.
 					b[i] = temp / a[i,i];
 				}
 			}
@@ -362,9 +360,11 @@ namespace ClassLib
                 }
             }
 
-            // The last row has no pivot step, so it maps to itself; its diagonal is not checked
-            // for zero.
+            // The last row has no pivot step, so it maps to itself; a zero on its diagonal still
+            // makes the matrix singular.
             perm[dim - 1] = dim - 1;
+            if (a[dim - 1, dim - 1] == 0.0)
+                regularA = false;
 
             return true;
         }//LinearSystem.LUDecomposition

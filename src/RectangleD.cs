@@ -116,9 +116,9 @@ namespace ClassLib
 		public RectangleD(Rectangle other)
 		{
 			// A System.Drawing Rectangle grows downward, so its Bottom is the larger Y value and
-			// ends up as Min here. The Y interval comes out reversed, with a negative Height.
-			y.Max = other.Top;
-			y.Min = other.Bottom;
+			// becomes Max here, keeping the Height positive.
+			y.Max = other.Bottom;
+			y.Min = other.Top;
 			x.Min = other.Left;
 			x.Max = other.Right;
 		}

@@ -14,6 +14,8 @@ public class GeometryTests
         Assert.Equal(1.5 * Math.PI, Bearings.Clip360(-0.5 * Math.PI), 12);
         Assert.Equal(Math.PI, Bearings.Clip360(5 * Math.PI), 12);
         Assert.True(double.IsNaN(Bearings.Clip360(double.NaN)));
+        Assert.InRange(Bearings.Clip360(1e20), 0, 2 * Math.PI);
+        Assert.InRange(Bearings.Clip360(-1e20), 0, 2 * Math.PI);
         Assert.Equal(4 - Math.PI, Bearings.ClipStrike(4), 12);
         Assert.Equal(0.5 * Math.PI, Bearings.ClipStrike(-0.5 * Math.PI), 12);
     }
@@ -90,6 +92,9 @@ public class GeometryTests
         AssertTranslated(-2, 2, 1, 2, 2, 3, -1, 0.5858, 3.0);
         AssertTranslated(0, 0, 0, 5, 0, 10, 1, 1, 5);
         AssertTranslated(0, 0, 0, 5, 0, 10, -1, -1, 5);
+        AssertTranslated(-1, 1, 0, 0, 1, 1, 1, 0, -Math.Sqrt(2));
+        AssertTranslated(-1, -1, 0, 0, -1, 1, 1, Math.Sqrt(2), 0);
+        AssertTranslated(-1, 1, 0, 0, -1, -1, 1, -Math.Sqrt(2), 0);
         double x = 0, y = 0;
         Assert.False(GeometryCalculations.TranslateIntersection(1, 1, 1, 1, 1, 1, 1, 1, ref x, ref y));
     }
@@ -144,6 +149,11 @@ public class GeometryTests
         Assert.Equal(0, segment);
         Assert.Equal(5, closest.X, 12);
         Assert.False(GeometryCalculations.FindClosestPointOnBearing(new PointD(5, -5), 180, path, out closest, out segment, out dist));
+        var folded = new[] { new PointD(0, 10), new PointD(10, 10), new PointD(10, 5), new PointD(0, 5) };
+        Assert.True(GeometryCalculations.FindClosestPointOnBearing(new PointD(5, -5), 0, folded, out closest, out segment, out dist));
+        Assert.Equal(2, segment);
+        Assert.Equal(5, closest.Y, 12);
+        Assert.Equal(10, dist, 12);
 
         var pathF = new[] { new PointF(0, 0), new PointF(10, 0) };
         var closestF = PointF.Empty;
@@ -181,6 +191,7 @@ public class GeometryTests
         Assert.Equal(180, GeoCalculations.GetAzimuth(new PointD(0, 0), new PointD(0, -1)));
         Assert.Equal(45, GeoCalculations.GetMiddlePointAzimuthByBisection(double.NaN, double.NaN, 0, 0, 1, 1), 12);
         Assert.Equal(67.5, GeoCalculations.GetMiddlePointAzimuthByBisection(-1, -1, 0, 0, 1, 0), 12);
+        Assert.Equal(180, GeoCalculations.GetMiddlePointAzimuthByBisection(-1, 1, 0, 0, -1, -1), 12);
     }
 
     [Fact]
@@ -213,6 +224,8 @@ public class GeometryTests
                 Assert.Equal(i == j ? 1 : 0, sum, 10);
             }
         Assert.Null(LinearSystem.Inverse(new double[,] { { 0, 0 }, { 0, 0 } }));
+        Assert.Null(LinearSystem.Inverse(new double[,] { { 1, 2 }, { 2, 4 } }));
+        Assert.False(LinearSystem.Solve(new double[,] { { 1, 2 }, { 2, 4 } }, new double[] { 1, 2 }));
     }
 
     [Fact]
@@ -247,7 +260,9 @@ public class GeometryTests
         clone.Expand(new RectangleD(12, -1, -2, 5));
         Assert.Equal(new RectangleD(12, -1, -2, 20), clone);
         Assert.Equal(new RectangleD(10, 0, 0, 20), rectangle);
-        Assert.Equal(new RectangleD(0, 5, 1, 4), new RectangleD(new Rectangle(1, 0, 3, 5)));
+        var drawn = new RectangleD(new Rectangle(1, 0, 3, 5));
+        Assert.Equal(new RectangleD(5, 0, 1, 4), drawn);
+        Assert.True(drawn.PointIn(2, 3));
     }
 
     [Fact]
