@@ -1439,7 +1439,7 @@ namespace ClassLib
         }
         public void LogWarningEvent(string process, string msg, int eventID)
         {
-            WriteEvent("Error in: " + process + " " + msg, EventLogEntryType.Warning, eventID);
+            WriteEvent("Warning in: " + process + " " + msg, EventLogEntryType.Warning, eventID);
         }
         public void LogWarningEvent(string msg, int eventID)
         {
@@ -1454,7 +1454,7 @@ namespace ClassLib
         /// <param name="eventID"></param>
         public void LogWarningEvent(string process, Exception e, int eventID)
         {
-            WriteEvent("Error in: " + process + " " + e.Message + "\n\nStack Trace: " + e.StackTrace, EventLogEntryType.Warning, eventID);
+            WriteEvent("Warning in: " + process + " " + e.Message + "\n\nStack Trace: " + e.StackTrace, EventLogEntryType.Warning, eventID);
         }
 
         public void LogInformationEvent(string process, System.Exception e)

@@ -64,12 +64,12 @@ namespace ClassLib
 		}
 
 		/// <summary>
-		/// Restores the cursor if the instance was never disposed; Dispose suppresses this
-		/// finalizer once it runs.
+		/// Restores the cursor if the instance was never disposed, through GarbageManager on the
+		/// main thread; Dispose suppresses this finalizer once it runs.
 		/// </summary>
 		~CursorManager()
 		{
-			Dispose();
+			GarbageManager.Register(this);
 		}
 		
         /// <summary>

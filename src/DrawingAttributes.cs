@@ -49,17 +49,17 @@ namespace ClassLib
                 {
                     xmlwriter.WriteStartElement("DrawingAttributes");
                     xmlwriter.WriteElementString("Font",m_fontFamilyName.ToString());
-                    // XmlConvert writes culture-invariant numbers, which the XmlConvert.ToSingle
-                    // call in ReadXML can parse on any locale.
+                    // XmlConvert writes culture-invariant numbers, which the XmlConvert calls in
+                    // ReadXML can parse on any locale.
                     xmlwriter.WriteElementString("FontSize",XmlConvert.ToString(m_fontEMSize));
-                    xmlwriter.WriteElementString("FontColor",m_fontColor.ToArgb().ToString());
+                    xmlwriter.WriteElementString("FontColor",XmlConvert.ToString(m_fontColor.ToArgb()));
                     xmlwriter.WriteElementString("FontStyle",m_fontStyle.ToString());
                     xmlwriter.WriteElementString("Alignment",m_stringAlignment.ToString());
-                    xmlwriter.WriteElementString("BackColor",m_backColor.ToArgb().ToString());
-                    xmlwriter.WriteElementString("LineColor",m_lineColor.ToArgb().ToString());
+                    xmlwriter.WriteElementString("BackColor",XmlConvert.ToString(m_backColor.ToArgb()));
+                    xmlwriter.WriteElementString("LineColor",XmlConvert.ToString(m_lineColor.ToArgb()));
                     xmlwriter.WriteElementString("LineWidth",XmlConvert.ToString(m_lineWidth));
                     xmlwriter.WriteElementString("LineDashStyle",m_dashStyle.ToString());
-                    xmlwriter.WriteElementString("SymbolColor",m_symbolColor.ToArgb().ToString());
+                    xmlwriter.WriteElementString("SymbolColor",XmlConvert.ToString(m_symbolColor.ToArgb()));
                     xmlwriter.WriteEndElement();
                 }
                 catch(Exception ex)
@@ -85,14 +85,14 @@ namespace ClassLib
                     xmlwriter.WriteStartElement(startElement);
                     xmlwriter.WriteElementString("Font",m_fontFamilyName.ToString());
                     xmlwriter.WriteElementString("FontSize",XmlConvert.ToString(m_fontEMSize));
-                    xmlwriter.WriteElementString("FontColor",m_fontColor.ToArgb().ToString());
+                    xmlwriter.WriteElementString("FontColor",XmlConvert.ToString(m_fontColor.ToArgb()));
                     xmlwriter.WriteElementString("FontStyle",m_fontStyle.ToString());
                     xmlwriter.WriteElementString("Alignment",m_stringAlignment.ToString());
-                    xmlwriter.WriteElementString("BackColor",m_backColor.ToArgb().ToString());
-                    xmlwriter.WriteElementString("LineColor",m_lineColor.ToArgb().ToString());
+                    xmlwriter.WriteElementString("BackColor",XmlConvert.ToString(m_backColor.ToArgb()));
+                    xmlwriter.WriteElementString("LineColor",XmlConvert.ToString(m_lineColor.ToArgb()));
                     xmlwriter.WriteElementString("LineWidth",XmlConvert.ToString(m_lineWidth));
                     xmlwriter.WriteElementString("LineDashStyle",m_dashStyle.ToString());
-                    xmlwriter.WriteElementString("SymbolColor",m_symbolColor.ToArgb().ToString());
+                    xmlwriter.WriteElementString("SymbolColor",XmlConvert.ToString(m_symbolColor.ToArgb()));
                     xmlwriter.WriteEndElement();
                 }
                 catch(Exception ex)

@@ -28,10 +28,12 @@ namespace ClassLib
 
         private void DoRegister(IDisposable o)
         {
-            // Calls from the main thread return at once; the object is neither queued nor
-            // disposed.
+            // Calls from the main thread dispose the object at once instead of queueing it.
             if (ThreadController.Instance.IsCurrentThreadMain)
+            {
+                o.Dispose();
                 return;
+            }
 
             GC.ReRegisterForFinalize(o);
             lock (_objects)

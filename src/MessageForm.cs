@@ -13,7 +13,7 @@ namespace ClassLib
 		/// <summary>
 		/// None marks a slot whose button is hidden, leaving fewer visible buttons.
 		/// </summary>
-		private enum ButtonType {Ok, Yes, No, Cancel, None };
+		private enum ButtonType {Ok, Yes, No, Cancel, Abort, Retry, Ignore, None };
 		/// <summary>
 		/// Required designer variable.
 		/// </summary>
@@ -219,20 +219,20 @@ namespace ClassLib
 
 		public static DialogResult Show(string message, string title, MessageBoxButtons buttons)
 		{
-			MessageForm mBox = new MessageForm(message, title, buttons);
-			return mBox.ShowDialog(); 
+			using (MessageForm mBox = new MessageForm(message, title, buttons))
+				return mBox.ShowDialog();
 		}
 
 		public static DialogResult Show(string message, string title)
 		{
-			MessageForm mBox = new MessageForm(message, title);
-			return mBox.ShowDialog(); 
+			using (MessageForm mBox = new MessageForm(message, title))
+				return mBox.ShowDialog();
 		}
 
 		public static DialogResult Show(string message)
 		{
-			MessageForm mBox = new MessageForm(message);
-			return mBox.ShowDialog(); 
+			using (MessageForm mBox = new MessageForm(message))
+				return mBox.ShowDialog();
 		}
 
 		private void MessageForm_Load(object sender, System.EventArgs e)
@@ -275,6 +275,7 @@ namespace ClassLib
 			// the width.
 			sizef = graphics.MeasureString(labelText.Text, labelText.Font, newSize.Width - 2 * margin);
 			int textHeight = (int)sizef.Height + 1;
+			graphics.Dispose();
 			int desiredHeight = margin + textHeight + margin + margin + buttonPanelHeight;
 			if(CheckBoxVisible())
 				desiredHeight += checkBoxPanelHeight;			
@@ -311,8 +312,7 @@ namespace ClassLib
 			ButtonType button1Type = ButtonType.Ok;
 			ButtonType button2Type = ButtonType.None;
 			ButtonType button3Type = ButtonType.None;
-			// Any other value, such as OKCancel, keeps the defaults above and shows a single Ok
-			// button.
+			// Each MessageBoxButtons value shows its own buttons, left to right.
 			switch(buttons)
 			{
 			case MessageBoxButtons.YesNoCancel:
@@ -331,6 +331,22 @@ namespace ClassLib
 				button1Type = ButtonType.Ok;
 				button2Type = ButtonType.None;
 				button3Type = ButtonType.None;
+				break;
+
+			case MessageBoxButtons.OKCancel:
+				button1Type = ButtonType.Ok;
+				button2Type = ButtonType.Cancel;
+				break;
+
+			case MessageBoxButtons.RetryCancel:
+				button1Type = ButtonType.Retry;
+				button2Type = ButtonType.Cancel;
+				break;
+
+			case MessageBoxButtons.AbortRetryIgnore:
+				button1Type = ButtonType.Abort;
+				button2Type = ButtonType.Retry;
+				button3Type = ButtonType.Ignore;
 				break;
 			}
 
@@ -362,6 +378,21 @@ namespace ClassLib
 			case ButtonType.Cancel:
 				button.Text = "Cancel";
 				button.DialogResult = DialogResult.Cancel;
+				break;
+
+			case ButtonType.Abort:
+				button.Text = "Abort";
+				button.DialogResult = DialogResult.Abort;
+				break;
+
+			case ButtonType.Retry:
+				button.Text = "Retry";
+				button.DialogResult = DialogResult.Retry;
+				break;
+
+			case ButtonType.Ignore:
+				button.Text = "Ignore";
+				button.DialogResult = DialogResult.Ignore;
 				break;
 
 

@@ -29,6 +29,7 @@ namespace ClassLib
 
 		private static int mIndentBy = 2;
 		private static int mIndentCount = 0;
+		private static readonly object mIndentLock = new object();
 		#endregion
 
 		#endregion
@@ -104,8 +105,9 @@ namespace ClassLib
 				StackFrame sf = stackTrace.GetFrame(i);
 
 				MethodBase mi = sf.GetMethod();
+				// Global and dynamic methods have no declaring type; their module gives the assembly.
 				Type declaringType = mi.DeclaringType;
-				Assembly assembly = declaringType.Assembly;
+				Assembly assembly = declaringType != null ? declaringType.Assembly : mi.Module.Assembly;
 
 				// Break out bindings for itemized assembly name elements.
 				string assemblyTextVersionInformation = assembly.FullName;	// Complete assembl information
@@ -117,7 +119,7 @@ namespace ClassLib
 				string asmName = asmSplitInformation[0];
 				bool asmInGac = (assembly.GlobalAssemblyCache == true);
 
-				string methodDeclaringType = declaringType.ToString();
+				string methodDeclaringType = declaringType != null ? declaringType.ToString() : mi.Module.Name;
 				string methodName = mi.Name;
 				string methodLoc =	sf.GetFileName();
 
@@ -274,13 +276,15 @@ namespace ClassLib
 		/// </summary>
 		public static void Indent()
 		{
-			mIndentCount++;
+			lock (mIndentLock)
+				mIndentCount++;
 		}
 		public static void Unindent()
 		{
 			// Never goes below zero, so an extra Unindent has no effect.
-			if (mIndentCount > 0)
-				mIndentCount--;
+			lock (mIndentLock)
+				if (mIndentCount > 0)
+					mIndentCount--;
 		}
 
 		/// <summary>
@@ -309,17 +313,18 @@ namespace ClassLib
 				DateTime currentDateTime = DateTime.Now;
 
 				if(aIndent)
-					mIndentCount++;
+					lock (mIndentLock) mIndentCount++;
 
-				// Indent width is mIndentCount * mIndentBy spaces; a count of 3 gives 6 spaces.
+				// Indent width is mIndentCount * mIndentBy spaces, with no upper limit; a count of 3
+				// gives 6 spaces.
 				mText =
 					currentDateTime +  "  Id:" +
 					(mThreadId.ToString("D").PadRight(8, ' ')) + " " +
-					"                                                                                                                                                                                                                                                                          ".Substring(0, (mIndentCount * mIndentBy)) + aContext;
+					new string(' ', mIndentCount * mIndentBy) + aContext;
 
         // aIndent indents only this line; the count is restored right after.
         if (aIndent)
-					mIndentCount--;
+					lock (mIndentLock) mIndentCount--;
 				if (aAdditionalContent != null)
 					mText += "(" + aAdditionalContent +  ")";
 
@@ -351,13 +356,13 @@ namespace ClassLib
 					DateTime currentDateTime = DateTime.Now;
 
 					if(aIndent)
-						mIndentCount++;
+						lock (mIndentLock) mIndentCount++;
 
 					string mText = currentDateTime +  "  Id:" +
 						(mThreadId.ToString("D").PadRight(8, ' ')) + " " +
-						"                                                                                                                                                                                                                                                                          ".Substring(0, (mIndentCount * mIndentBy)) + aContext;
+						new string(' ', mIndentCount * mIndentBy) + aContext;
 					if (aIndent)
-						mIndentCount--;
+						lock (mIndentLock) mIndentCount--;
 					if (aAdditionalContent != null)
 						mText += "(" + aAdditionalContent +  ")";
 

@@ -181,10 +181,11 @@ namespace ClassLib
             {
                 // Only the clip area is cleared to BackColor; the rest of the new bitmap stays as
                 // the Bitmap constructor left it.
-                graphics.FillRectangle(
-                    new SolidBrush(_bitmapCachePaintable.Client.BackColor),
-                    clipRectangle
-                );
+                using (var brush = new SolidBrush(_bitmapCachePaintable.Client.BackColor))
+                    graphics.FillRectangle(
+                        brush,
+                        clipRectangle
+                    );
                 _bitmapCachePaintable.RenderBitmapCache(graphics, clientRectangle, clipRectangle);
             }
             return tempBmp;

@@ -181,7 +181,7 @@ namespace ClassLib
 
 		/// <summary>
 		/// Temporarily registers the paint filter to read which filter was installed, then always
-		/// re-registers the previous one in the finally block.
+		/// re-registers the previous one, in the finally block or, when there was none, at once.
 		/// </summary>
 		private static void CheckMessageFilter()
 		{
@@ -218,6 +218,8 @@ namespace ClassLib
 						}
 					}
 				}
+				else
+					OleMessageFilterManager.Register(null);
 			}
 			catch (Exception e)
 			{

@@ -103,8 +103,9 @@ namespace ClassLib
                 // Not found if key is null or has no such value
                 if (key != null)
                 {
-                    if (key.GetValue(aKey) == null)
-                        return false;
+                    using (key)
+                        if (key.GetValue(aKey) == null)
+                            return false;
                 }
                 else
                 {
@@ -146,7 +147,9 @@ namespace ClassLib
                 if (key == null)
                     return aResult;
 
-                object val = key.GetValue(aKey);
+                object val;
+                using (key)
+                    val = key.GetValue(aKey);
 
                 if (val == null)
                 {
@@ -266,7 +269,8 @@ namespace ClassLib
                 {
                     key = regSmartSection.CreateSubKey(m_strBaseKey + aExtKey);
                 }
-                key.SetValue(aKey, aValue);
+                using (key)
+                    key.SetValue(aKey, aValue);
             }
             catch (Exception e)
             {

@@ -241,12 +241,14 @@ namespace ClassLib
         }
 
         /// <summary>
-        /// Selects a clip region built from r with inclusive edges. The created region handle is
-        /// not kept here.
+        /// Selects a clip region built from r with inclusive edges. The device context keeps its
+        /// own copy, so the created region is deleted here.
         /// </summary>
         public static void SetClipRegion(IntPtr hdc, Rectangle r)
         {
-            SelectClipRgn(hdc, CreateRectRgn(r.Left, r.Top, r.Right + 1, r.Bottom + 1));
+            IntPtr clipRegion = CreateRectRgn(r.Left, r.Top, r.Right + 1, r.Bottom + 1);
+            SelectClipRgn(hdc, clipRegion);
+            DeleteObject(clipRegion);
         }
 
         public static void SetROP2(IntPtr hdc, BinaryRasterOperations op)

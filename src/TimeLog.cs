@@ -169,9 +169,9 @@ namespace ClassLib
 					WriteLine(lastText, timeSpan);
 			}
 
-			// Cumulative mode only moves lastTime when the text changes, so calling with the same
-			// key twice adds overlapping intervals.
-			if (!text.Equals(lastText))
+			// Cumulative mode moves lastTime on every call, so calling with the same key twice
+			// adds two intervals that do not overlap.
+			if (cumEnabled || !text.Equals(lastText))
 			{
 				lastTime = now;
 				lastText = text;
@@ -188,7 +188,7 @@ namespace ClassLib
 		{
 			// Tabs are stripped from the text because the output columns are separated by tabs.
 			if (enabled && !suspendLog && streamWriter != null)
-				streamWriter.WriteLine(depth + "\t" + logName + "\t" + text.Replace("\t", "") + "\t" + timeSpan);
+				streamWriter.WriteLine(myDepth + "\t" + logName + "\t" + text.Replace("\t", "") + "\t" + timeSpan);
 		}
 	}
 }

@@ -14,15 +14,19 @@ namespace ClassLib
         public FontStyle Style;
         public XmlFont(Font f)
         {
-            // A null font is replaced with a 10-point default so the fields are always filled.
+            // A null font is replaced with a 10-point default so the fields are always filled;
+            // that default is disposed once they are read.
+            Font defaultFont = null;
             if (f == null)
             {
-                f = new Font("Times New Roman", 10f);
+                f = defaultFont = new Font("Times New Roman", 10f);
             }
             FontFamily = f.FontFamily.Name;
             GraphicsUnit = f.Unit;
             Size = f.Size;
             Style = f.Style;
+            if (defaultFont != null)
+                defaultFont.Dispose();
         }
 
         public Font ToFont()

@@ -1,7 +1,9 @@
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using System.Xml;
 using ClassLib;
 using Xunit;
@@ -40,12 +42,23 @@ public class DrawingTests
     {
         var original = Sample();
         var text = new StringWriter();
-        using (var writer = new XmlTextWriter(text))
+        var culture = Thread.CurrentThread.CurrentCulture;
+        var unicodeMinus = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        unicodeMinus.NumberFormat.NegativeSign = "\u2212";
+        Thread.CurrentThread.CurrentCulture = unicodeMinus;
+        try
         {
-            writer.WriteStartElement("Root");
-            Assert.True(original.WriteXML(writer));
-            Assert.True(original.WriteXML(writer, "Named"));
-            writer.WriteEndElement();
+            using (var writer = new XmlTextWriter(text))
+            {
+                writer.WriteStartElement("Root");
+                Assert.True(original.WriteXML(writer));
+                Assert.True(original.WriteXML(writer, "Named"));
+                writer.WriteEndElement();
+            }
+        }
+        finally
+        {
+            Thread.CurrentThread.CurrentCulture = culture;
         }
 
         using (var reader = new XmlTextReader(new StringReader(text.ToString())))

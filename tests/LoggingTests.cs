@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using ClassLib;
 using Xunit;
 
@@ -29,6 +30,11 @@ public class LoggingTests
         OldLogger.RecordException(new InvalidOperationException("swallowed " + marker), "SELECT 1");
         Assert.Throws<ArgumentException>(() => OldLogger.Throw(new ArgumentException("thrown " + marker)));
         new OldLogger().LogErrorEvent("Loading" + marker, new Exception("outer", new Exception("inner " + marker)));
+        for (int i = 0; i < 200; i++)
+            OldLogger.Indent();
+        OldLogger.WriteLine("deep " + marker);
+        for (int i = 0; i < 200; i++)
+            OldLogger.Unindent();
 
         var log = AppLog();
         Assert.Matches(" {1}plain " + marker, log);
@@ -41,6 +47,7 @@ public class LoggingTests
         Assert.Contains("Loading" + marker, log);
         Assert.Contains("InnerExeception( inner " + marker, log);
         Assert.Contains("AppStackTrace:", log);
+        Assert.Contains(new string(' ', 400) + "deep " + marker, log);
     }
 
     [Fact]
@@ -76,28 +83,34 @@ public class LoggingTests
                 log.LogTime("hidden");
                 log.LogTotal();
             }
+            var start = DateTime.Now;
             using (var cumulative = TimeLog.GetLog("Sum"))
             {
                 cumulative.CumEnabled = true;
-                cumulative.LogTime("step");
-                cumulative.LogTime("step");
+                for (int i = 0; i < 3; i++)
+                {
+                    Thread.Sleep(50);
+                    cumulative.LogTime("step");
+                }
                 Assert.Same(cumulative, TimeLog.GetLog("Sum"));
             }
+            var elapsed = DateTime.Now - start;
             using (var disabled = new TimeLog("Off") { Enabled = false })
                 disabled.LogTime("never");
 
-            var lines = System.Text.Encoding.UTF8.GetString(stream.ToArray()).Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries)
-                .Select(l => string.Join("\t", l.Split('\t').Take(3))).ToArray();
+            var fields = System.Text.Encoding.UTF8.GetString(stream.ToArray()).Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries)
+                .Select(l => l.Split('\t')).ToArray();
             Assert.Equal(new[]
             {
-                "1\tLoad\tTimeLog Started",
-                "1\tLoad\tread",
-                "1\tLoad\tTotal",
-                "1\tLoad\thidden",
-                "1\tLoad\tTotal",
-                "1\tSum\tTotals;(2 calls) step",
-                "1\tSum\tTotal",
-            }, lines);
+                "0\tLoad\tTimeLog Started",
+                "0\tLoad\tread",
+                "0\tLoad\tTotal",
+                "0\tLoad\thidden",
+                "0\tLoad\tTotal",
+                "0\tSum\tTotals;(3 calls) step",
+                "0\tSum\tTotal",
+            }, fields.Select(f => string.Join("\t", f.Take(3))));
+            Assert.InRange(TimeSpan.Parse(fields[5][3]), TimeSpan.Zero, elapsed);
         }
         finally
         {

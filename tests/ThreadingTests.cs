@@ -33,6 +33,7 @@ public class ThreadingTests
         {
             var onMain = new Disposable();
             GarbageManager.Register(onMain);
+            Assert.Same(Thread.CurrentThread, onMain.DisposedOn);
 
             var offMain = new Disposable();
             var worker = new Thread(() => GarbageManager.Register(offMain));
@@ -42,7 +43,6 @@ public class ThreadingTests
             Assert.Null(offMain.DisposedOn);
             Assert.True(MainThread.PumpUntil(() => offMain.DisposedOn != null));
             Assert.Same(Thread.CurrentThread, offMain.DisposedOn);
-            Assert.Null(onMain.DisposedOn);
         });
     }
 

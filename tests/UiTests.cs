@@ -121,6 +121,17 @@ public class UiTests
                     Assert.True(wide.Width > form.Width);
                     Assert.True(wide.Height > form.Height);
                 }
+                using (var choice = new MessageForm("Go on?", "Title", MessageBoxButtons.OKCancel))
+                {
+                    choice.Show();
+                    Assert.Equal(new[] { DialogResult.OK, DialogResult.Cancel }, VisibleButtons(choice).Select(b => b.DialogResult).ToArray());
+                }
+                using (var choice = new MessageForm("Failed", "Title", MessageBoxButtons.AbortRetryIgnore))
+                {
+                    choice.Show();
+                    Assert.Equal(new[] { "Abort", "Retry", "Ignore" }, VisibleButtons(choice).Select(b => b.Text));
+                    Assert.Equal(new[] { DialogResult.Abort, DialogResult.Retry, DialogResult.Ignore }, VisibleButtons(choice).Select(b => b.DialogResult).ToArray());
+                }
             }
 
             DialogResult result = DialogResult.None;
