@@ -42,14 +42,7 @@ namespace ClassLib
             // in the next. Keys use each type's Equals and GetHashCode, so two distinct objects
             // that compare equal are treated as one and only the first is visited.
             processed = new Dictionary<object, bool>();// record objects processed to avoid infinite recursion of circular references
-            try
-            {
-                this.RecurseAfterDeserialize(deserializedObject, processed);
-            }
-            catch (Exception)
-            {
-                throw;
-            }
+            this.RecurseAfterDeserialize(deserializedObject, processed);
         }
 
         private void RecurseAfterDeserialize(object obj, Dictionary<object, bool> processed)
@@ -475,10 +468,9 @@ namespace ClassLib
 	    {
 		    string filter = SQLGenerator.ConstructColumnName(columnName, useBracketNotQuote);
 		    // need quotes around value in where clause unless there is an enclosing quote in string
-		    System.Nullable<FilterOperation> filOp = operation;
 		    // Operations other than Equal and NotEqual append nothing, so the result is just the
 		    // quoted column name.
-		    switch (filOp)
+		    switch (operation)
 		    {
 			    case FilterOperation.Equal:
 				    filter += SQLGenerator.ConstructInSuffix(values);
@@ -495,8 +487,7 @@ namespace ClassLib
 	    {
 		    string filter = SQLGenerator.ConstructColumnName(columnName, useBracketNotQuote);
 		    // need quotes around value in where clause unless there is an enclosing quote in string
-		    System.Nullable<FilterOperation> filOp = operation;
-		    switch (filOp)
+		    switch (operation)
 		    {
 			    case FilterOperation.Equal:
 				    filter += " = " + "\'" + UtilString.FixStringLiteral(val) + "\'";

@@ -226,8 +226,8 @@ namespace ClassLib
                 {
                     // Start points are nan, meaning the XY point provided is the first point on the string.
                     // Use the middle point between X,Y and EndX,EndY for determining the azimuth.
-                    double[] startPt = new double[2] { (double)X, (double)Y };
-                    double[] endPt = new double[2] { (double)endX, (double)endY };
+                    double[] startPt = new double[2] { X, Y };
+                    double[] endPt = new double[2] { endX, endY };
                     Azi = GetAzimuth(startPt, endPt);
 
                     // GetAzimuth never returns 360 or more, so these wrap checks never change the
@@ -238,18 +238,18 @@ namespace ClassLib
                 {
                     // End points are nan, meaning the XY point provided is the last point on the string.
                     // Use the middle point between StartX,StartY AndX,Y for determining the azimuth.
-                    double[] startPt = new double[2] { (double)startX, (double)startY };
-                    double[] endPt = new double[2] { (double)X, (double)Y };
+                    double[] startPt = new double[2] { startX, startY };
+                    double[] endPt = new double[2] { X, Y };
                     Azi = GetAzimuth(startPt, endPt);
 
                     if (Azi >= 360.0) Azi = Azi - 360.0;
                 }
                 else
                 {
-                    double[] sPt = { (double)startX, (double)startY };
-                    double[] x1Pt = { (double)X, (double)Y };
-                    double[] mPt = { (double)X, (double)Y };
-                    double[] x2Pt = { (double)endX, (double)endY };
+                    double[] sPt = { startX, startY };
+                    double[] x1Pt = { X, Y };
+                    double[] mPt = { X, Y };
+                    double[] x2Pt = { endX, endY };
 
 
                     double AziStartToX = GetAzimuth(sPt, x1Pt);

@@ -561,8 +561,6 @@ namespace ClassLib
             // Same pixels-per-depth ratio as in GetCurvePath. Here there is no clip-window
             // narrowing, so the whole depth range is the window.
             double curveDepthRatio = height / (endDepth - startDepth);
-            double startDepthCopy = startDepth;
-            double endDepthCopy = endDepth;
             double curveMin = 0;
             if (DisplayModeLeft == DisplayRange.Fit)
                 curveMin = MinValue;
@@ -585,7 +583,7 @@ namespace ClassLib
             for (int i = 0; i < Depths.Count; i++)
             {
                 double depth = UnitOfMeasure.ConvertUnits((double)Depths[i], DepthUnit, depthUnit);
-                if ((double)Values[i] != NullValue && depth <= Math.Max(startDepthCopy, endDepthCopy) && depth >= Math.Min(startDepthCopy, endDepthCopy))
+                if ((double)Values[i] != NullValue && depth <= Math.Max(startDepth, endDepth) && depth >= Math.Min(startDepth, endDepth))
                 {
                     int y = (int)(StartDepthOrigin.Y + (depth - startDepth) * curveDepthRatio);
                     if (y > ClipRect.Top - pixelTrashold && y < ClipRect.Bottom + pixelTrashold)
@@ -643,11 +641,11 @@ namespace ClassLib
                             path.AddLine(point1start, point1end);
                         }
 
-                        if (startDepth <= endDepthCopy && y2 > ClipRect.Bottom + pixelTrashold)
+                        if (startDepth <= endDepth && y2 > ClipRect.Bottom + pixelTrashold)
                         {
                             break;
                         }
-                        else if (startDepth >= endDepthCopy && y2 < ClipRect.Top - pixelTrashold)
+                        else if (startDepth >= endDepth && y2 < ClipRect.Top - pixelTrashold)
                         {
                             break;
                         }
@@ -674,7 +672,7 @@ namespace ClassLib
                     }
                     // Same exit rule as GetCurvePath: stops at the first valid sample outside the
                     // depth range.
-                    if ((double)Values[i + 1] != NullValue && (depth2 > Math.Max(startDepthCopy, endDepthCopy) || depth2 < Math.Min(startDepthCopy, endDepthCopy)))
+                    if ((double)Values[i + 1] != NullValue && (depth2 > Math.Max(startDepth, endDepth) || depth2 < Math.Min(startDepth, endDepth)))
                     {
                         break;
                     }
@@ -952,10 +950,9 @@ namespace ClassLib
         /// <returns>Returns newly added curve.</returns>
         public LASCurve Insert(int aIndex, LASCurve aCurve)
         {
-            LASCurve aNewCurve = aCurve;
-            ((IList)m_colCurves).Insert(Math.Min(Math.Max(0, aIndex), m_nCount), aNewCurve);
+            ((IList)m_colCurves).Insert(Math.Min(Math.Max(0, aIndex), m_nCount), aCurve);
             m_nCount = m_colCurves.Count;
-            return aNewCurve;
+            return aCurve;
         }
         /// <summary>
         /// Insert a new curve into the collection at the specified position.

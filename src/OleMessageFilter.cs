@@ -53,7 +53,7 @@ namespace ClassLib
             else
             {
                 // Cancel the outgoing call.
-                return (int)RetryRejectedCallReturns;
+                return RetryRejectedCallReturns;
             }
         }
 
@@ -70,7 +70,7 @@ namespace ClassLib
             // Return the flag value that allows the call to be processed.
             // the call has been delayed long enough, 
             // return that we should continue.
-            return (int)MessagePendingReturns;
+            return MessagePendingReturns;
         }
     }
 }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Drawing;
-using System.Linq;
 using callerel.Infrastructure.Shared;
 
 namespace ClassLib
@@ -134,13 +133,11 @@ namespace ClassLib
             }
             // The Graphics map is cleared after painting, so a later cache swap will dispose the
             // old bitmap.
-            bool ignorePaints = _createdGraphics.Any();
             _createdGraphics.Clear();
         }
 
         void PaintFromCreatedGraphics(Graphics g, Rectangle clientRectangle, Rectangle clipRectangle)
         {
-            bool ignorePaints = _createdGraphics.Any();
             foreach (var bitmap in _createdGraphics.Keys)
             {
                 g.DrawImage(bitmap, clipRectangle.X, clipRectangle.Y, clipRectangle, GraphicsUnit.Pixel);

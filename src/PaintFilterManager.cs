@@ -213,7 +213,7 @@ namespace ClassLib
 						{
 							// Releases the runtime wrapper obtained for the previous filter after
 							// it has been registered again.
-							var count = Marshal.ReleaseComObject(oldFilter);
+							Marshal.ReleaseComObject(oldFilter);
 							
 						}
 					}

@@ -54,10 +54,9 @@ namespace ClassLib
         public static void DrawEllipse(Graphics g, int width, RubberBandLineStyle style, Color c, Rectangle r, Rectangle clip)
         {
             IntPtr hdc = g.GetHdc();
-            byte b = c.R;
             // Packs the colour as a GDI COLORREF, 0x00BBGGRR: red in the low byte, green times
             // 256, blue times 65536. Example: R=1, G=2, B=3 gives 0x030201.
-            int color = b + c.G * 16 * 16;
+            int color = c.R + c.G * 16 * 16;
             color += c.B * 16 * 16 * 16 * 16;
             IntPtr pen = CreatePen((int) style, width, color);
             IntPtr oldPen = SelectObject(hdc, pen);
@@ -83,8 +82,7 @@ namespace ClassLib
         public static void DrawLine(Graphics g, Point start, Point end, Color c, int width, RubberBandLineStyle style, Rectangle clip)
         {
             IntPtr hdc = g.GetHdc();
-            byte b = c.R;
-            int color = b + c.G * 16 * 16;
+            int color = c.R + c.G * 16 * 16;
             color += c.B * 16 * 16 * 16 * 16;
             IntPtr pen = CreatePen((int) style, width, color);
             IntPtr oldPen = SelectObject(hdc, pen);
@@ -123,8 +121,7 @@ namespace ClassLib
         public static void DrawPolyline(Graphics g, Point[] points, int start, int end, Color c, int width, RubberBandLineStyle style, Rectangle clip)
         {
             IntPtr hdc = g.GetHdc();
-            byte b = c.R;
-            int color = b + c.G * 16 * 16;
+            int color = c.R + c.G * 16 * 16;
             color += c.B * 16 * 16 * 16 * 16;
             IntPtr pen = CreatePen((int) style, width, color);
             IntPtr oldPen = SelectObject(hdc, pen);
@@ -154,8 +151,7 @@ namespace ClassLib
         public static void DrawRectangle(Graphics g, int width, RubberBandLineStyle style, Color c, Rectangle r, Rectangle clip)
         {
             IntPtr hdc = g.GetHdc();
-            byte b = c.R;
-            int color = b + c.G * 16 * 16;
+            int color = c.R + c.G * 16 * 16;
             color += c.B * 16 * 16 * 16 * 16;
             IntPtr pen = CreatePen((int) style, width, color);
             IntPtr oldPen = SelectObject(hdc, pen);
@@ -177,13 +173,11 @@ namespace ClassLib
         public static void DrawRectangle(Graphics g, int width, RubberBandLineStyle style, Color c, Color fill, Rectangle r, Rectangle clip, int ropCode)
         {
             IntPtr hdc = g.GetHdc();
-            byte b = c.R;
-            int color = b + c.G * 16 * 16;
+            int color = c.R + c.G * 16 * 16;
             color += c.B * 16 * 16 * 16 * 16;
             IntPtr pen = CreatePen((int) style, width, color);
             IntPtr oldPen = SelectObject(hdc, pen);
-            b = fill.R;
-            color = b + fill.G * 16 * 16;
+            color = fill.R + fill.G * 16 * 16;
             color += fill.B * 16 * 16 * 16 * 16;
             IntPtr brush = CreateSolidBrush(color);
             IntPtr oldBrush = SelectObject(hdc, brush);
@@ -209,13 +203,11 @@ namespace ClassLib
         public static void FillPolygon(Graphics g, int width, RubberBandLineStyle style, Color c, Color fill, Point[] points, Rectangle clip, int ropCode)
         {
             IntPtr hdc = g.GetHdc();
-            byte b = c.R;
-            int color = b + c.G * 16 * 16;
+            int color = c.R + c.G * 16 * 16;
             color += c.B * 16 * 16 * 16 * 16;
             IntPtr pen = CreatePen((int) style, width, color);
             IntPtr oldPen = SelectObject(hdc, pen);
-            b = fill.R;
-            color = b + fill.G * 16 * 16;
+            color = fill.R + fill.G * 16 * 16;
             color += fill.B * 16 * 16 * 16 * 16;
             IntPtr brush = CreateSolidBrush(color);
             IntPtr oldBrush = SelectObject(hdc, brush);

@@ -86,9 +86,7 @@ namespace ClassLib
             {
                 return value;
             }
-            // Fallback result for an unlisted target, so an unmatched pair hands back the input
-            // unchanged.
-            double num = value;
+            // An unlisted pair hands back the input unchanged.
             switch (from)
             {
                 case UnitType.Centimeter:
@@ -114,7 +112,7 @@ namespace ClassLib
                             // m; every NauticalMile branch uses that figure.
                             return ((value / 2.54) / 72000.0);
                     }
-                    return num;
+                    return value;
 
                 case UnitType.Inch:
                     switch (to)
@@ -139,7 +137,7 @@ namespace ClassLib
                         case UnitType.NauticalMile:
                             return (value / 72000.0);
                     }
-                    return num;
+                    return value;
 
                 case UnitType.Feet:
                     switch (to)
@@ -162,7 +160,7 @@ namespace ClassLib
                         case UnitType.NauticalMile:
                             return (value / 6000.0);
                     }
-                    return num;
+                    return value;
 
                 case UnitType.Meter:
                     switch (to)
@@ -187,7 +185,7 @@ namespace ClassLib
                         case UnitType.NauticalMile:
                             return ((value * 3.2808398950000003) / 6000.0);
                     }
-                    return num;
+                    return value;
 
                 case UnitType.Kilometer:
                     switch (to)
@@ -214,7 +212,7 @@ namespace ClassLib
                             // the 6000 ft nautical mile.
                             return (((value * 1000.0) * 3.2808398950000003) / 6000.0);
                     }
-                    return num;
+                    return value;
 
                 case UnitType.Mile:
                     switch (to)
@@ -237,7 +235,7 @@ namespace ClassLib
                         case UnitType.NauticalMile:
                             return ((value * 5280.0) / 6000.0);
                     }
-                    return num;
+                    return value;
 
                 case UnitType.NauticalMile:
                     switch (to)
@@ -262,7 +260,7 @@ namespace ClassLib
                     }
                     break;
             }
-            return num;
+            return value;
         }
 
         /// <summary>
