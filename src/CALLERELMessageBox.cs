@@ -67,13 +67,13 @@ namespace ClassLib
         public static DialogResult QuestionYesNo(IWin32Window owner, string question)
         {
             string caption = (Caption == "" ? "Question" : Caption);
-            return Show(owner, question, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question); ;
+            return Show(owner, question, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
         }
 
         public static DialogResult QuestionYesNoCancel(IWin32Window owner, string question)
         {
             string caption = (Caption == "" ? "Question" : Caption);
-            return Show(owner, question, caption, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question); ;
+            return Show(owner, question, caption, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
         }
 
         public static DialogResult QuestionYesNo(string message)
@@ -84,7 +84,7 @@ namespace ClassLib
         public static DialogResult Information(IWin32Window owner, string message)
         {
             string caption = (Caption == "" ? "Information" : Caption);
-            return Show(owner, message, caption, MessageBoxButtons.OK, MessageBoxIcon.Information); ;
+            return Show(owner, message, caption, MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
         public static DialogResult Information(string message)
@@ -95,7 +95,7 @@ namespace ClassLib
         public static DialogResult Warning(IWin32Window owner, string message)
         {
             string caption = (Caption == "" ? "Warning" : Caption);
-            return Show(owner, message, caption, MessageBoxButtons.OK, MessageBoxIcon.Warning); ;
+            return Show(owner, message, caption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
 
         public static DialogResult Warning(string message)

@@ -62,7 +62,7 @@ namespace ClassLib
                     xmlwriter.WriteElementString("SymbolColor",XmlConvert.ToString(m_symbolColor.ToArgb()));
                     xmlwriter.WriteEndElement();
                 }
-                catch(Exception ex)
+                catch(Exception)
                 {
                     return false;
                 }
@@ -95,7 +95,7 @@ namespace ClassLib
                     xmlwriter.WriteElementString("SymbolColor",XmlConvert.ToString(m_symbolColor.ToArgb()));
                     xmlwriter.WriteEndElement();
                 }
-                catch(Exception ex)
+                catch(Exception)
                 {
                     return false;
                 }
@@ -188,7 +188,7 @@ namespace ClassLib
                                         break;
                                 }
                             }
-                            catch(Exception ex)
+                            catch(Exception)
                             {
                                 // Ignore
                                 continue;
@@ -285,7 +285,7 @@ namespace ClassLib
                                         break;
                                 }
                             }
-                            catch(Exception ex)
+                            catch(Exception)
                             {
                                 // Ignore
                                 continue;

@@ -206,7 +206,7 @@ namespace ClassLib
 
 			string stackTraceText = GetStackTrace(stackTrace);
 
-			mText += stackTraceText; ;
+			mText += stackTraceText;
 
 			WriteLine(mText);
 
