@@ -190,9 +190,9 @@ namespace ClassLib
 				ix = LP1x;
 				iy = LP1y;
 			
-				// The threshold is about the smallest positive double, so this returns true only
-				// when the bearing passes exactly through the single point.
-				if (dist < 5E-323)
+				// DoubleHelper's zero is about the smallest positive double, so this returns true
+				// only when the bearing passes exactly through the single point.
+				if (DoubleHelper.IsZero(dist))
 				{
 					return true;
 				}

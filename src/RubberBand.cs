@@ -60,9 +60,9 @@ namespace ClassLib
             color += c.B * 16 * 16 * 16 * 16;
             IntPtr pen = CreatePen((int) style, width, color);
             IntPtr oldPen = SelectObject(hdc, pen);
-            // Mode 10 is R2_NOTXORPEN, so drawing the same shape twice restores the pixels
-            // underneath; that is how a rubber band is erased while the user drags.
-            SetROP2(hdc, 10);
+            // Under R2_NOTXORPEN, drawing the same shape twice restores the pixels underneath;
+            // that is how a rubber band is erased while the user drags.
+            SetROP2(hdc, BinaryRasterOperations.R2_NOTXORPEN);
             // GDI region and shape right and bottom edges are exclusive, so one is added to
             // include the last row and column of the Rectangle.
             IntPtr clipRegion = CreateRectRgn(clip.Left, clip.Top, clip.Right + 1, clip.Bottom + 1);
@@ -86,7 +86,7 @@ namespace ClassLib
             color += c.B * 16 * 16 * 16 * 16;
             IntPtr pen = CreatePen((int) style, width, color);
             IntPtr oldPen = SelectObject(hdc, pen);
-            SetROP2(hdc, 10);
+            SetROP2(hdc, BinaryRasterOperations.R2_NOTXORPEN);
             IntPtr clipRegion = CreateRectRgn(clip.Left, clip.Top, clip.Right + 1, clip.Bottom + 1);
             SelectClipRgn(hdc, clipRegion);
             MoveToEx(hdc, start.X, start.Y, IntPtr.Zero);
@@ -125,7 +125,7 @@ namespace ClassLib
             color += c.B * 16 * 16 * 16 * 16;
             IntPtr pen = CreatePen((int) style, width, color);
             IntPtr oldPen = SelectObject(hdc, pen);
-            SetROP2(hdc, 10);
+            SetROP2(hdc, BinaryRasterOperations.R2_NOTXORPEN);
             IntPtr clipRegion = CreateRectRgn(clip.Left, clip.Top, clip.Right + 1, clip.Bottom + 1);
             SelectClipRgn(hdc, clipRegion);
             MoveToEx(hdc, points[start].X, points[start].Y, IntPtr.Zero);
@@ -155,7 +155,7 @@ namespace ClassLib
             color += c.B * 16 * 16 * 16 * 16;
             IntPtr pen = CreatePen((int) style, width, color);
             IntPtr oldPen = SelectObject(hdc, pen);
-            SetROP2(hdc, 10);
+            SetROP2(hdc, BinaryRasterOperations.R2_NOTXORPEN);
             IntPtr clipRegion = CreateRectRgn(clip.Left, clip.Top, clip.Right + 1, clip.Bottom + 1);
             SelectClipRgn(hdc, clipRegion);
             DrawRectangleGDI(hdc, r.Left, r.Top, r.Right + 1, r.Bottom + 1);
@@ -168,7 +168,7 @@ namespace ClassLib
 
         /// <summary>
         /// Outlined and filled rectangle with a caller-chosen raster mode in ropCode, a
-        /// BinaryRasterOperations value, in place of the fixed mode 10.
+        /// BinaryRasterOperations value, in place of the fixed R2_NOTXORPEN.
         /// </summary>
         public static void DrawRectangle(Graphics g, int width, RubberBandLineStyle style, Color c, Color fill, Rectangle r, Rectangle clip, int ropCode)
         {
