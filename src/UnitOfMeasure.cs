@@ -169,21 +169,20 @@ namespace ClassLib
                             return (value * 100.0);
 
                         case UnitType.Inch:
-                            // 3.28083989500... is feet per metre; the trailing digits are
-                            // floating-point noise in the literal.
-                            return ((value * 3.2808398950000003) * 12.0);
+                            // 3.280839895 is feet per metre.
+                            return ((value * 3.280839895) * 12.0);
 
                         case UnitType.Feet:
-                            return (value * 3.2808398950000003);
+                            return (value * 3.280839895);
 
                         case UnitType.Kilometer:
                             return (value / 1000.0);
 
                         case UnitType.Mile:
-                            return ((value * 3.2808398950000003) / 5280.0);
+                            return ((value * 3.280839895) / 5280.0);
 
                         case UnitType.NauticalMile:
-                            return ((value * 3.2808398950000003) / 6000.0);
+                            return ((value * 3.280839895) / 6000.0);
                     }
                     return value;
 
@@ -194,10 +193,10 @@ namespace ClassLib
                             return (value * 100000.0);
 
                         case UnitType.Inch:
-                            return (((value * 1000.0) * 3.2808398950000003) * 12.0);
+                            return (((value * 1000.0) * 3.280839895) * 12.0);
 
                         case UnitType.Feet:
-                            return (value * 3280.8398950000001);
+                            return (value * 3280.839895);
 
                         case UnitType.Meter:
                             return (value * 1000.0);
@@ -210,7 +209,7 @@ namespace ClassLib
                         case UnitType.NauticalMile:
                             // Goes through feet, so 1 km gives about 3280.84 / 6000 = 0.5468 under
                             // the 6000 ft nautical mile.
-                            return (((value * 1000.0) * 3.2808398950000003) / 6000.0);
+                            return (((value * 1000.0) * 3.280839895) / 6000.0);
                     }
                     return value;
 
