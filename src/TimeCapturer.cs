@@ -121,12 +121,12 @@ namespace ClassLib
             {
                 try
                 {
-                    string millis = aDuration.ToString();
+                    string duration = aDuration.ToString();
 
                     // The blank string limits the indent; Substring throws once mIndentCount *
                     // mIndentBy is longer than it, and the catch below sends that to OldLogger
                     // instead of to the caller.
-                    Trace.WriteLine(aDt + "  Id:" + Thread.CurrentThread.GetHashCode().ToString("D").PadRight(8, ' ') + " " + millis +
+                    Trace.WriteLine(aDt + "  Id:" + Thread.CurrentThread.GetHashCode().ToString("D").PadRight(8, ' ') + " " + duration +
                         "                                                                                                                                                                                                                                                                          ".Substring(0, mIndentCount * mIndentBy) + aContext + aAdditionContent);
                 }
                 catch (Exception ex)
